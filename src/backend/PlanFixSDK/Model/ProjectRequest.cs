@@ -1,0 +1,9 @@
+namespace PlanFix.SDK.Model
+{
+    public class ProjectRequest
+    {
+        public string Title { get; set; }
+
+        public string Description { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PlanFix.SDK.Model
+{
+    public enum ProjectStatus
+    {
+        Draft,
+        Active,
+        Completed
+    }
+}
