@@ -38,8 +38,8 @@ namespace PlanFix.Console.Commands
             {
                 return SafeExecute(() =>
                 {
-                    var rates = new AnalyticService().GetLaborRecordsAsJson(dateFrom, dateTo);
-                    System.Console.Write(rates);
+                    var laborRecords = new AnalyticService().GetLaborRecordsAsJson(dateFrom, dateTo);
+                    System.Console.Write(laborRecords);
                 });
             }
 
