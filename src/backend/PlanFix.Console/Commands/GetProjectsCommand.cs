@@ -25,9 +25,9 @@ namespace PlanFix.Console.Commands
             }
 
             string input;
-            if (CmdLineArgs[1].StartsWith(Literals.InputArg) && TryReadFile(CmdLineArgs[1], out var jsonFromFile))
+            if (CmdLineArgs[1].StartsWith(Literals.InputArg) && TryReadFile(CmdLineArgs[1], out var textFromFile))
             {
-                input = jsonFromFile;
+                input = textFromFile;
             }
             else
             {
